@@ -1,0 +1,42 @@
+/*
+ * Asks the user whether to open a link a device sent. The constructor builds the dialog from its
+ * markup and plays the system question sound. The Yes button sets the dialog result to true, while
+ * the markup's cancel button ends a modal dialog with false.
+ */
+using System;
+using System.Windows;
+using System.Windows.Resources;
+using System.Windows.Media.Animation;
+using System.Windows.Controls;
+using System.Media;
+
+namespace VelviLin.Dialogs
+{
+    public partial class LaunchURL : DialogBase
+    {
+        public static readonly DependencyProperty
+        IsCheckBoxCheckedProperty =
+        DependencyProperty.Register("IsCheckBoxChecked",
+        typeof(bool), typeof(LaunchURL),
+        new UIPropertyMetadata(false));
+
+        public bool IsRemindChecked
+        {
+            get { return (bool)GetValue(IsCheckBoxCheckedProperty); }
+            set { SetValue(IsCheckBoxCheckedProperty, value); }
+        }
+        public LaunchURL(String url, string dev)
+        {
+            this.InitializeComponent();
+            // The Uri constructor throws for a null or malformed url, so no dialog is built for
+            // such input.
+            Uri uri = new Uri(url);
+            System.Media.SystemSounds.Question.Play();
+        }
+
+        private void _btnYes_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = true;
+        }
+    }
+}

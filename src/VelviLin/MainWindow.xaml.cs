@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Shapes;
+using System.Windows.Threading;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using NFCHelperLib;
+using VelviLin.Data;
+using VelviLin.Dialogs;
+using VelviLin.Util;
+using VelviLin.Resources;
+using System.Diagnostics;
+
+namespace VelviLin
+{
+	/// <summary>
+	/// Interaction logic for MainWindow.xaml
+	/// </summary>
+	public partial class MainWindow : WindowBase
+	{
+        PairedDevices _devices = new PairedDevices();
+        URLNotify _nofity = new URLNotify();//This is the notify engine for NFC touched tags
+        System.Windows.Forms.NotifyIcon trayNotify;
+        System.Windows.Forms.ContextMenuStrip ctxTrayMenu;
+        bool isAppExiting;
+        System.Windows.Forms.ToolStripMenuItem mnuEnable;
+
+        #region Dependency properties
+            
+        public bool ShowPassword
+        {
+            get { return (bool)GetValue(ShowPasswordProperty); }
+            set { SetValue(ShowPasswordProperty, value); }
+        }
+
+        public static readonly DependencyProperty ShowPasswordProperty =
+            DependencyProperty.Register("ShowPassword", typeof(bool), typeof(MainWindow),
+            new UIPropertyMetadata(false, OnShowPasswordChangedCallback));
+
+        static void OnShowPasswordChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            MainWindow instance = d as MainWindow;
+            if( instance != null)
+            {
+                instance._SelectTemplates();
+            }
+        }
+
+        void _SelectTemplates()
+        {
+            //Refresh Template
+            _deviceList.Items.Refresh();
+        }
+        #endregion
+
+        protected void LoadPairedDevices()
+        {
+            try
+            {
+                string folder = System.IO.Path.Combine(
+                    System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "MellaDor\\IXVEVO Touch to Share");
+
+                Stream openFileStream = File.OpenRead(System.IO.Path.Combine(folder, "devices.dat"));
+                BinaryFormatter deserializer = new BinaryFormatter();
+                SerializedObservableCollection<PairedDevice> d = deserializer.Deserialize(openFileStream) as SerializedObservableCollection<PairedDevice>;
+                openFileStream.Close();
+
+                if (d != null)
+                {
+                    foreach (PairedDevice dd in d)
+                    {
+                        if (dd != null)
+                        {
+                            _devices.Add(dd);
+                        }
+                    }
+                }
+            }
+            catch { }
+        }
+
+        public void SavePairedDevices()
+        {
+            try
+            {
+                string folder = System.IO.Path.Combine(
+                    System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "MellaDor\\IXVEVO Touch to Share");
+                System.IO.Directory.CreateDirectory(folder);
+
+                FileStream writeFileStream = new FileStream(
+                    System.IO.Path.Combine(folder, "devices.dat"), FileMode.Create, FileAccess.ReadWrite);
+                BinaryFormatter serializer = new BinaryFormatter();
+                serializer.Serialize(writeFileStream, _devices);
+                writeFileStream.Flush();
+                writeFileStream.Close();
+                writeFileStream.Dispose();
+                serializer = null;
+            }
+            catch { }
+        }
+
+        private void MainWindow_ContentRendered(object sender, EventArgs e)
+        {
+            if (_devices.Count == 0)
+            {
+                if (System.Windows.Forms.MessageBox.Show(UIStrings.str_welcome, Title, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.Yes)
+                {
+                    GetStarted dlg = new GetStarted();
+                    if ((dlg.ShowDialog() ?? false) && !this.mnuEnable.Checked)
+                        this.mnuEnable.Checked = true;
+                }
+            }
+        }
+
+        private void mnuOpen_Click(object sender, EventArgs e)
+        {
+            this.Show();
+        }        
+
+        private void mnuExit_CheckedChanged(object sender, EventArgs e)
+        {
+            Properties.Settings.Default.AntennaEnabled = ((System.Windows.Forms.ToolStripMenuItem)(sender)).Checked;
+            this.chkEnabled.IsChecked = _nofity.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
+            Properties.Settings.Default.Save();
+        }
+
+        private void trayNotify_DoubleClick(object sender, EventArgs e)
+        {
+            this.Show();
+        }
+
+        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if( !isAppExiting)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
+            else
+            {
+                trayNotify.Dispose();
+            }
+        }
+
+        #region CommandBinding Handlers
+
+        /// <summary>
+        /// Handles Command.About event.
+        /// </summary>
+        public void AboutEventHandler(object sender, ExecutedRoutedEventArgs e)
+        {
+            About dlg = new About();
+            dlg.ShowDialog();
+        }
+        #endregion
+
+        private void Current_Exit(object sender, ExitEventArgs e)
+        {
+            _nofity.Stop();
+        }
+
+        static bool IsOpenableUrl(string url)
+        {
+            Uri uri;
+            return Uri.TryCreate(url, UriKind.Absolute, out uri) && !uri.IsFile && !uri.IsUnc;
+        }
+
+        void _nofity_OpenURL(string manufacturer, string url)
+        {
+            string[] parts = url.Split(';');
+            if( parts.Length == 4 && parts[0] == "HTS100")
+            {
+                string devId = parts[1];
+                string name = parts[2];
+                string url_open = parts[3];
+                PairedDevice d = _devices.Where( p=> p.DeviceID == devId).FirstOrDefault();
+                if(d == null)
+                {
+                    WindowState = WindowState.Normal;
+                    if (System.Windows.Forms.MessageBox.Show(String.Format(UIStrings.str_pairdevice, name),
+                        Title, System.Windows.Forms.MessageBoxButtons.YesNo,
+                        System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.Yes)
+                    {
+                        _devices.Add(new PairedDevice() { DeviceID = devId, DeviceName = name });
+                        SavePairedDevices();
+                        if (IsOpenableUrl(url_open))
+                            System.Diagnostics.Process.Start(url_open);
+                    }
+                }
+                else
+                {
+                    if (IsOpenableUrl(url_open))
+                        System.Diagnostics.Process.Start(url_open);
+                }
+            }
+        }
+
+        void _nofity_StartResult(int lRes)
+        {
+        }
+        private void _deviceList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ShowPassword = false;
+        }
+
+        private void _btnTutorial_Click(object sender, RoutedEventArgs e)
+        {
+            Tutorial dlg = new Tutorial();
+            dlg.ShowDialog();
+        }
+        private void _btnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            PairedDevice d = ((FrameworkElement)sender).DataContext as PairedDevice;
+            if (d != null)
+            {
+                if (System.Windows.Forms.MessageBox.Show(String.Format(UIStrings.str_confirm_delete, d.DeviceName), Title,
+                System.Windows.Forms.MessageBoxButtons.YesNo,
+                System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.Yes)
+                {
+                    _devices.Remove(d);
+                    SavePairedDevices();
+                }
+            }
+        }
+
+        private void _btnApply_Click(object sender, RoutedEventArgs e)
+        {
+            ShowPassword = false;
+        }
+        private void _bb_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if ((bool)e.NewValue)
+            {
+                ListViewItem lvi = _deviceList.ItemContainerGenerator.ContainerFromIndex(_deviceList.SelectedIndex) as  ListViewItem;
+                if( _deviceList.SelectedIndex < 0)
+                {
+                    return;
+                }
+                TextBox textBox = Helpers.GetDescendantByType<TextBox>(lvi) as System.Windows.Controls.TextBox;
+                Helpers.FocusElement(textBox);
+                textBox.SelectionStart = textBox.Text.Length;
+                Button save = Helpers.FindByName("_btnSave", lvi) as Button;
+                save.Visibility = Visibility.Visible;
+            }
+        }
+
+        private void _btnMoreInfo_Click(object sender, RoutedEventArgs e)
+        {
+            Process.Start("http://www.maker.example");
+        }
+
+        private void _btnUpdates_Click(object sender, RoutedEventArgs e)
+        {
+            Process.Start( "http://www.updates.example");
+        }
+
+        private void _btnEdit_Click(object sender, RoutedEventArgs e)
+        {
+            ShowPassword = true;
+        }
+            
+
+        private void _btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            ShowPassword = false;
+            SavePairedDevices();
+        }
+
+        private void _btnOK_Click(object sender, RoutedEventArgs e)
+        {
+            this.mnuEnable.Checked = this.chkEnabled.IsChecked.Value;
+            Hide();
+        }
+
+        private void _btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.chkEnabled.IsChecked = Properties.Settings.Default.AntennaEnabled;
+            Hide();
+        }
+
+        private void _btnSetupDevice_Click(object sender, RoutedEventArgs e)
+        {
+            GetStarted dlg = new GetStarted();
+            if( (dlg.ShowDialog() ?? false) && !this.mnuEnable.Checked)
+                this.mnuEnable.Checked = true;
+        }
+	}
+
+}
