@@ -29,6 +29,30 @@ namespace VelviLin
         bool isAppExiting;
         System.Windows.Forms.ToolStripMenuItem mnuEnable;
 
+        public MainWindow()
+        {
+            InitializeComponent();
+            LoadPairedDevices();
+            _deviceList.ItemsSource = _devices;
+            _deviceList.SelectionChanged += _deviceList_SelectionChanged;
+
+            ctxTrayMenu = new System.Windows.Forms.ContextMenuStrip();
+            ctxTrayMenu.Items.Add(UIStrings.str_mnu_open, null, mnuOpen_Click);
+            mnuEnable = new System.Windows.Forms.ToolStripMenuItem((string)chkEnabled.Content) { CheckOnClick = true };
+            ctxTrayMenu.Items.Add(mnuEnable);
+            ctxTrayMenu.Items.Add(UIStrings.str_close, null, mnuClose_Click);
+            trayNotify = new System.Windows.Forms.NotifyIcon() { Icon = System.Drawing.SystemIcons.Application, Text = Title, ContextMenuStrip = ctxTrayMenu, Visible = true };
+            trayNotify.DoubleClick += trayNotify_DoubleClick;
+
+            ContentRendered += MainWindow_ContentRendered;
+            Closing += MainWindow_Closing;
+            Application.Current.Exit += Current_Exit;
+            _nofity.OpenURL += _nofity_OpenURL;
+            _nofity.StartResult += _nofity_StartResult;
+            chkEnabled.IsChecked = mnuEnable.Checked = _nofity.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
+            mnuEnable.CheckedChanged += mnuExit_CheckedChanged;
+        }
+
         #region Dependency properties
             
         public bool ShowPassword
@@ -121,6 +145,12 @@ namespace VelviLin
             this.Show();
         }        
 
+        private void mnuClose_Click(object sender, EventArgs e)
+        {
+            isAppExiting = true;
+            Application.Current.Shutdown();
+        }
+
         private void mnuExit_CheckedChanged(object sender, EventArgs e)
         {
             Properties.Settings.Default.AntennaEnabled = ((System.Windows.Forms.ToolStripMenuItem)(sender)).Checked;
@@ -197,6 +227,12 @@ namespace VelviLin
                         System.Diagnostics.Process.Start(url_open);
                 }
             }
+            else if (IsOpenableUrl(url))
+            {
+                LaunchURL dlg = new LaunchURL(url, manufacturer);
+                if (dlg.ShowDialog() ?? false)
+                    System.Diagnostics.Process.Start(url);
+            }
         }
 
         void _nofity_StartResult(int lRes)
@@ -260,6 +296,7 @@ namespace VelviLin
 
         private void _btnEdit_Click(object sender, RoutedEventArgs e)
         {
+            _deviceList.SelectedItem = ((FrameworkElement)sender).DataContext;
             ShowPassword = true;
         }
             

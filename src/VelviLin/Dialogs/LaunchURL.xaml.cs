@@ -1,7 +1,8 @@
 /*
  * Asks the user whether to open a link a device sent. The constructor builds the dialog from its
- * markup and plays the system question sound. The Yes button sets the dialog result to true, while
- * the markup's cancel button ends a modal dialog with false.
+ * markup, shows the device and the link on it, and plays the system question sound. The Yes button
+ * sets the dialog result to true, while the markup's cancel button, No, ends a modal dialog with
+ * false.
  */
 using System;
 using System.Windows;
@@ -9,6 +10,7 @@ using System.Windows.Resources;
 using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using System.Media;
+using VelviLin.Resources;
 
 namespace VelviLin.Dialogs
 {
@@ -31,6 +33,9 @@ namespace VelviLin.Dialogs
             // The Uri constructor throws for a null or malformed url, so no dialog is built for
             // such input.
             Uri uri = new Uri(url);
+            _btnYes.Content = UIStrings.str_yes;
+            _btnCNo.Content = UIStrings.str_no;
+            _txtNotify.Text = dev + Environment.NewLine + uri;
             System.Media.SystemSounds.Question.Play();
         }
 
