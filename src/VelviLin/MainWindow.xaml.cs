@@ -88,10 +88,13 @@ namespace VelviLin
                 string folder = System.IO.Path.Combine(
                     System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "MellaDor\\IXVEVO Touch to Share");
 
-                Stream openFileStream = File.OpenRead(System.IO.Path.Combine(folder, "devices.dat"));
-                BinaryFormatter deserializer = new BinaryFormatter();
-                SerializedObservableCollection<PairedDevice> d = deserializer.Deserialize(openFileStream) as SerializedObservableCollection<PairedDevice>;
-                openFileStream.Close();
+                SerializedObservableCollection<PairedDevice> d;
+                using (Stream openFileStream = File.OpenRead(System.IO.Path.Combine(folder, "devices.dat")))
+                {
+                    BinaryFormatter deserializer = new BinaryFormatter();
+                    d = deserializer.Deserialize(openFileStream) as SerializedObservableCollection<PairedDevice>;
+                    openFileStream.Close();
+                }
 
                 if (d != null)
                 {
@@ -115,16 +118,21 @@ namespace VelviLin
                     System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "MellaDor\\IXVEVO Touch to Share");
                 System.IO.Directory.CreateDirectory(folder);
 
-                FileStream writeFileStream = new FileStream(
-                    System.IO.Path.Combine(folder, "devices.dat"), FileMode.Create, FileAccess.ReadWrite);
-                BinaryFormatter serializer = new BinaryFormatter();
-                serializer.Serialize(writeFileStream, _devices);
-                writeFileStream.Flush();
-                writeFileStream.Close();
-                writeFileStream.Dispose();
-                serializer = null;
+                using (FileStream writeFileStream = new FileStream(
+                    System.IO.Path.Combine(folder, "devices.dat"), FileMode.Create, FileAccess.ReadWrite))
+                {
+                    BinaryFormatter serializer = new BinaryFormatter();
+                    serializer.Serialize(writeFileStream, _devices);
+                    writeFileStream.Flush();
+                    writeFileStream.Close();
+                    writeFileStream.Dispose();
+                    serializer = null;
+                }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message, Title, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
         }
 
         private void MainWindow_ContentRendered(object sender, EventArgs e)
