@@ -23,7 +23,7 @@ namespace VelviLin
 	public partial class MainWindow : WindowBase
 	{
         PairedDevices _devices = new PairedDevices();
-        URLNotify _nofity = new URLNotify();//This is the notify engine for NFC touched tags
+        URLNotify _notify = new URLNotify();//This is the notify engine for NFC touched tags
         System.Windows.Forms.NotifyIcon trayNotify;
         System.Windows.Forms.ContextMenuStrip ctxTrayMenu;
         bool isAppExiting;
@@ -47,9 +47,9 @@ namespace VelviLin
             ContentRendered += MainWindow_ContentRendered;
             Closing += MainWindow_Closing;
             Application.Current.Exit += Current_Exit;
-            _nofity.OpenURL += _nofity_OpenURL;
-            _nofity.StartResult += _nofity_StartResult;
-            chkEnabled.IsChecked = mnuEnable.Checked = _nofity.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
+            _notify.OpenURL += _notify_OpenURL;
+            _notify.StartResult += _notify_StartResult;
+            chkEnabled.IsChecked = mnuEnable.Checked = _notify.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
             mnuEnable.CheckedChanged += mnuExit_CheckedChanged;
         }
 
@@ -162,7 +162,7 @@ namespace VelviLin
         private void mnuExit_CheckedChanged(object sender, EventArgs e)
         {
             Properties.Settings.Default.AntennaEnabled = ((System.Windows.Forms.ToolStripMenuItem)(sender)).Checked;
-            this.chkEnabled.IsChecked = _nofity.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
+            this.chkEnabled.IsChecked = _notify.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
             Properties.Settings.Default.Save();
         }
 
@@ -198,7 +198,7 @@ namespace VelviLin
 
         private void Current_Exit(object sender, ExitEventArgs e)
         {
-            _nofity.Stop();
+            _notify.Stop();
         }
 
         static bool IsOpenableUrl(string url)
@@ -207,7 +207,7 @@ namespace VelviLin
             return Uri.TryCreate(url, UriKind.Absolute, out uri) && !uri.IsFile && !uri.IsUnc;
         }
 
-        void _nofity_OpenURL(string manufacturer, string url)
+        void _notify_OpenURL(string manufacturer, string url)
         {
             string[] parts = url.Split(';');
             if( parts.Length == 4 && parts[0] == "HTS100")
@@ -243,7 +243,7 @@ namespace VelviLin
             }
         }
 
-        void _nofity_StartResult(int lRes)
+        void _notify_StartResult(int lRes)
         {
         }
         private void _deviceList_SelectionChanged(object sender, SelectionChangedEventArgs e)
