@@ -50,7 +50,7 @@ namespace VelviLin
             _notify.OpenURL += _notify_OpenURL;
             _notify.StartResult += _notify_StartResult;
             chkEnabled.IsChecked = mnuEnable.Checked = _notify.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
-            mnuEnable.CheckedChanged += mnuExit_CheckedChanged;
+            mnuEnable.CheckedChanged += mnuEnable_CheckedChanged;
         }
 
         #region Dependency properties
@@ -159,9 +159,9 @@ namespace VelviLin
             Application.Current.Shutdown();
         }
 
-        private void mnuExit_CheckedChanged(object sender, EventArgs e)
+        private void mnuEnable_CheckedChanged(object sender, EventArgs e)
         {
-            Properties.Settings.Default.AntennaEnabled = ((System.Windows.Forms.ToolStripMenuItem)(sender)).Checked;
+            Properties.Settings.Default.AntennaEnabled = ((System.Windows.Forms.ToolStripMenuItem)sender).Checked;
             this.chkEnabled.IsChecked = _notify.AdapterEnabled = Properties.Settings.Default.AntennaEnabled;
             Properties.Settings.Default.Save();
         }
