@@ -55,17 +55,17 @@ namespace VelviLin
 
         #region Dependency properties
             
-        public bool ShowPassword
+        public bool ShowNameEditor
         {
-            get { return (bool)GetValue(ShowPasswordProperty); }
-            set { SetValue(ShowPasswordProperty, value); }
+            get { return (bool)GetValue(ShowNameEditorProperty); }
+            set { SetValue(ShowNameEditorProperty, value); }
         }
 
-        public static readonly DependencyProperty ShowPasswordProperty =
-            DependencyProperty.Register("ShowPassword", typeof(bool), typeof(MainWindow),
-            new UIPropertyMetadata(false, OnShowPasswordChangedCallback));
+        public static readonly DependencyProperty ShowNameEditorProperty =
+            DependencyProperty.Register("ShowNameEditor", typeof(bool), typeof(MainWindow),
+            new UIPropertyMetadata(false, OnShowNameEditorChangedCallback));
 
-        static void OnShowPasswordChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        static void OnShowNameEditorChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             MainWindow instance = d as MainWindow;
             if( instance != null)
@@ -248,7 +248,7 @@ namespace VelviLin
         }
         private void _deviceList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ShowPassword = false;
+            ShowNameEditor = false;
         }
 
         private void _btnTutorial_Click(object sender, RoutedEventArgs e)
@@ -273,7 +273,7 @@ namespace VelviLin
 
         private void _btnApply_Click(object sender, RoutedEventArgs e)
         {
-            ShowPassword = false;
+            ShowNameEditor = false;
         }
         private void _bb_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -305,13 +305,13 @@ namespace VelviLin
         private void _btnEdit_Click(object sender, RoutedEventArgs e)
         {
             _deviceList.SelectedItem = ((FrameworkElement)sender).DataContext;
-            ShowPassword = true;
+            ShowNameEditor = true;
         }
             
 
         private void _btnSave_Click(object sender, RoutedEventArgs e)
         {
-            ShowPassword = false;
+            ShowNameEditor = false;
             SavePairedDevices();
         }
 
