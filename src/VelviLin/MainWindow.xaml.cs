@@ -275,7 +275,7 @@ namespace VelviLin
         {
             ShowNameEditor = false;
         }
-        private void _bb_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void _editorBorder_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue)
             {
