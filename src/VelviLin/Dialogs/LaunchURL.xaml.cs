@@ -17,15 +17,15 @@ namespace VelviLin.Dialogs
     public partial class LaunchURL : DialogBase
     {
         public static readonly DependencyProperty
-        IsCheckBoxCheckedProperty =
-        DependencyProperty.Register("IsCheckBoxChecked",
+        IsRemindCheckedProperty =
+        DependencyProperty.Register("IsRemindChecked",
         typeof(bool), typeof(LaunchURL),
         new UIPropertyMetadata(false));
 
         public bool IsRemindChecked
         {
-            get { return (bool)GetValue(IsCheckBoxCheckedProperty); }
-            set { SetValue(IsCheckBoxCheckedProperty, value); }
+            get { return (bool)GetValue(IsRemindCheckedProperty); }
+            set { SetValue(IsRemindCheckedProperty, value); }
         }
         public LaunchURL(String url, string dev)
         {
@@ -34,7 +34,7 @@ namespace VelviLin.Dialogs
             // such input.
             Uri uri = new Uri(url);
             _btnYes.Content = UIStrings.str_yes;
-            _btnCNo.Content = UIStrings.str_no;
+            _btnNo.Content = UIStrings.str_no;
             _txtNotify.Text = dev + Environment.NewLine + uri;
             System.Media.SystemSounds.Question.Play();
         }
