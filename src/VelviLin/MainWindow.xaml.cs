@@ -284,7 +284,7 @@ namespace VelviLin
                 {
                     return;
                 }
-                TextBox textBox = Helpers.GetDescendantByType<TextBox>(lvi) as System.Windows.Controls.TextBox;
+                TextBox textBox = Helpers.GetDescendantByType<TextBox>(lvi);
                 Helpers.FocusElement(textBox);
                 textBox.SelectionStart = textBox.Text.Length;
                 Button save = Helpers.FindByName("_btnSave", lvi) as Button;
