@@ -88,21 +88,21 @@ namespace VelviLin
                 string folder = System.IO.Path.Combine(
                     System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "MellaDor\\IXVEVO Touch to Share");
 
-                SerializedObservableCollection<PairedDevice> d;
+                SerializedObservableCollection<PairedDevice> loaded;
                 using (Stream openFileStream = File.OpenRead(System.IO.Path.Combine(folder, "devices.dat")))
                 {
                     BinaryFormatter deserializer = new BinaryFormatter();
-                    d = deserializer.Deserialize(openFileStream) as SerializedObservableCollection<PairedDevice>;
+                    loaded = deserializer.Deserialize(openFileStream) as SerializedObservableCollection<PairedDevice>;
                     openFileStream.Close();
                 }
 
-                if (d != null)
+                if (loaded != null)
                 {
-                    foreach (PairedDevice dd in d)
+                    foreach (PairedDevice device in loaded)
                     {
-                        if (dd != null)
+                        if (device != null)
                         {
-                            _devices.Add(dd);
+                            _devices.Add(device);
                         }
                     }
                 }
@@ -215,8 +215,8 @@ namespace VelviLin
                 string devId = parts[1];
                 string name = parts[2];
                 string url_open = parts[3];
-                PairedDevice d = _devices.Where( p=> p.DeviceID == devId).FirstOrDefault();
-                if(d == null)
+                PairedDevice device = _devices.Where( p=> p.DeviceID == devId).FirstOrDefault();
+                if(device == null)
                 {
                     WindowState = WindowState.Normal;
                     if (System.Windows.Forms.MessageBox.Show(String.Format(UIStrings.str_pairdevice, name),
@@ -258,14 +258,14 @@ namespace VelviLin
         }
         private void _btnDelete_Click(object sender, RoutedEventArgs e)
         {
-            PairedDevice d = ((FrameworkElement)sender).DataContext as PairedDevice;
-            if (d != null)
+            PairedDevice device = ((FrameworkElement)sender).DataContext as PairedDevice;
+            if (device != null)
             {
-                if (System.Windows.Forms.MessageBox.Show(String.Format(UIStrings.str_confirm_delete, d.DeviceName), Title,
+                if (System.Windows.Forms.MessageBox.Show(String.Format(UIStrings.str_confirm_delete, device.DeviceName), Title,
                 System.Windows.Forms.MessageBoxButtons.YesNo,
                 System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.Yes)
                 {
-                    _devices.Remove(d);
+                    _devices.Remove(device);
                     SavePairedDevices();
                 }
             }
